@@ -155,7 +155,7 @@ namespace LibraryCL
 
 
                 // A negative tool number or index never triggers a tool change.
-                if (globTools.iToolNum[iTool] > -1 && iTool > -1 && iToolIndex1 != iTool)
+                if (iTool > -1 && globTools.iToolNum[iTool] > -1 && iToolIndex1 != iTool)
                 {
                     sTemp1 = "Tool[" + iTool + "]= " + globTools.iToolNum[iTool].ToString();
                     iToolIndex1 = iTool;

@@ -292,6 +292,21 @@ namespace LibraryCL {
       return sStrOut;
     }
 
+    /// <summary>
+    /// Splits sLine at chDivide, skipping empty pieces, and puts the trimmed pieces into sVar from
+    /// slot 0, at most sVar.Length of them. Returns the index of the last slot filled, -1 for none.
+    /// </summary>
+    public static int parseLine(string sLine, char chDivide, string[] sVar) {
+      var iLast = -1;
+      foreach (var sPiece in sLine.Split(chDivide)) {
+        if (iLast == sVar.Length - 1) break;
+        if (sPiece.Trim().Length == 0) continue;
+        iLast++;
+        sVar[iLast] = sPiece.Trim();
+      }
+      return iLast;
+    }
+
     public static string DivideStrToNumric(string sStr, char chDivide) {
       int i;
       var bFlag = false;
