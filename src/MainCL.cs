@@ -231,6 +231,7 @@ namespace LibraryCL
                     {                        
                         if (bFeat1st)
                         {
+                            bTypeFEATNO = true;
                             bFeat1st = false;
                             bFeatOnOf = Begin_FeatNoUpdateVarCL(
                             bFlag1stProg, sTempFolder, globTools_Index, CL_Featno, globFeatNo);
@@ -244,6 +245,7 @@ namespace LibraryCL
                     }
                     else
                     {
+                        bTypeFEATNO = true;
                         bFeatOnOf = Begin_FeatNoUpdateVarCL(
                         bFlag1stProg, sTempFolder, globTools_Index, CL_Featno, globFeatNo);
                         if (bFeatOnOf)
