@@ -84,8 +84,8 @@ namespace LibraryCL {
               bFlag = false;
               break;
             }
-            // With FlagE true, an inner chLimitE is appended twice: once above and once here.
-            sStrOut = sStrOut + sStr[i];
+            if (FlagE == false)
+              sStrOut = sStrOut + sStr[i];
           }
         } else if (bFlag) {
           sStrOut = sStrOut + sStr[i];
@@ -120,9 +120,9 @@ namespace LibraryCL {
     } //TrimByNum
 
     /// <summary>
-    /// Copies the leading run of chNUM and digits into sStrOut, then everything after it as well,
-    /// so the output equals the input appended to sStrOut. Only the return value differs: false for
-    /// empty input.
+    /// Skips the leading run of chNUM and digits (the line number) and appends the rest of the line
+    /// to sStrOut, from the first other character on. Returns false, setting sStrOut to the input,
+    /// for empty input.
     /// </summary>
     public static bool RemoveLineNum(string sStrIn,
                                      char chNUM, ref string sStrOut) {
@@ -139,10 +139,10 @@ namespace LibraryCL {
           if (sStrIn[i] != chNUM && sStrIn[i] != '0' && sStrIn[i] != '1' &&
               sStrIn[i] != '2' && sStrIn[i] != '3' && sStrIn[i] != '4' &&
               sStrIn[i] != '5' && sStrIn[i] != '6' && sStrIn[i] != '7' &&
-              sStrIn[i] != '8' && sStrIn[i] != '9')
+              sStrIn[i] != '8' && sStrIn[i] != '9') {
             bFlCont = false;
-          else
             sStrOut = sStrOut + sStrIn[i];
+          }
         } else {
           sStrOut = sStrOut + sStrIn[i];
         }

@@ -14,11 +14,16 @@ namespace LibraryCL.Tests
             float f = 0;
             Assert.Equal("ROUGH", Utils.TrimFromToStr("G01(ROUGH)X5", 0, false, false, false, false, '(', ')'));
             Assert.Equal("<None>", Utils.TrimFromToStr("G01", 0, false, false, false, false, '(', ')'));
+            Assert.Equal("a)b)", Utils.TrimFromToStr("f(a)b)", 0, false, true, false, true, '(', ')'));
+            Assert.Equal("a)b", Utils.TrimFromToStr("f(a)b)", 0, false, false, false, true, '(', ')'));
             Assert.True(Utils.TrimByNum("ABCDE", false, 2, ref s));
             Assert.Equal("CDE", s);
             s = "";
-            Assert.True(Utils.RemoveLineNum("N10", 'N', ref s));
-            Assert.Equal("N10", s);
+            Assert.True(Utils.RemoveLineNum("N10 G01 X5", 'N', ref s));
+            Assert.Equal(" G01 X5", s);
+            s = "";
+            Assert.True(Utils.RemoveLineNum("G01 X5", 'N', ref s));
+            Assert.Equal("G01 X5", s);
             Assert.False(Utils.RemoveLineNum("", 'N', ref s));
             Assert.Equal("-12.5", Utils.DivideStrToNumric("X-12.5Y3", 'X'));
             Assert.Equal("<None>", Utils.DivideStrToNumric("XY", 'X'));
