@@ -80,9 +80,9 @@ namespace LibraryCL
                                                     Tcon++; Index = Tcon;
                                                 }
                                                 else
-                                                    if (sVar[1].StartsWith("142")) // 142 PARTNO
+                                                    if (sVar[1] != null && sVar[1].StartsWith("142")) // 142 PARTNO
                                                     {
-                                                        Tcon = 0;
+                                                        Tcon = 0; Index = Tcon;
                                                     }
                                                     else
                                                     {

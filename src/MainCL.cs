@@ -89,6 +89,15 @@ namespace LibraryCL
 
                     }
                 }
+                else
+                {
+                    // Otherwise the slot gets its own file, as in Begin_FeatNoUpdateVarCL: the
+                    // first slot gives Feat_1001_0.txt.
+                    globFeatNo.sFeatnoFileName[globFeatNo.Index] =
+                    sTempFolder + "\\Feat_" +
+                    globFeatNo.indexFeatno[globFeatNo.Index].ToString() +
+                    "_" + globFeatNo.Index.ToString() + ".txt";
+                }
                 globFeatNo.indexLines[globFeatNo.Index] = 0;
                 // Any negative tool index is stored as -1, meaning no tool has been loaded yet.
                 if (Tools_Index < 0)
@@ -573,15 +582,19 @@ namespace LibraryCL
             bool bRet        = false;
             while ((((iChar = sr.Read()) >= 0)) && (!bRet)) 
             { 
-                // Stops at a CR, or at a character that is followed by LF. The LF stays in the
-                // stream for the next read. At end of stream with no line end, the result is false
-                // and StrOut is left unchanged.
+                // Stops at a CR, or after keeping a character that is followed by LF. At end of
+                // stream with no line end, the result is false and StrOut is left unchanged.
                 if ((iChar != (byte)('\r')) && (sr.Peek() != (int)('\n')))
                 { 
                     iIdx++; 
                     carrLin[iIdx] = (char)iChar; 
                     continue;  
                 } 
+                if (iChar != (byte)('\r'))
+                {
+                    iIdx++;
+                    carrLin[iIdx] = (char)iChar;
+                }
                 bRet = true; // end of line so flag true
                 if((int)(iChar) >= 0) 
                 {

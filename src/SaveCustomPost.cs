@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Globalization;
+using System.Threading;
 using System.Windows.Forms;
 using ClassVar;
 
@@ -32,13 +34,16 @@ namespace LibraryCL
             if (File.Exists(sFileOut)) bRes = false;
             if (bRes || !bRes)
             {
-                if (!bRes)
-                {
-                    File.Copy(sFileOut, sFileOutSave, true);
-                }
-
+                // Numbers are written with a "." whatever the system culture, as "," separates
+                // the values.
+                CultureInfo ciOld = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
                 try
                 {
+                    if (!bRes)
+                    {
+                        File.Copy(sFileOut, sFileOutSave, true);
+                    }
 
                     using (StreamWriter Sw = new StreamWriter(sFileOut))
                     {
@@ -50,6 +55,7 @@ namespace LibraryCL
                         SaveFOOTER(iLinesFooter, sFooterInfo, Sw);
                         I = 4;
                         Sw.Close();
+                        I = 5;
                     }
                 }
                 catch (Exception err)
@@ -57,9 +63,14 @@ namespace LibraryCL
                     string sTemp1 = err.Message + "\nSaving File Out = " + sFileOut + "\nIndexError = " + I.ToString() + " FileProp Entry Error!";
                     bRes = false;
                 }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = ciOld;
+                }
             }
-            // bRes was set false when an older file existed, so reaching stage 4 restores true.
-            if (I == 4) { bRes = true; };
+            // bRes was set false when an older file existed, so a close that completes restores
+            // true.
+            if (I == 5) { bRes = true; };
 
             return bRes;
 

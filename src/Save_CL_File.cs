@@ -2,6 +2,8 @@ using System;
 using System.Windows.Forms;
 
 using System.IO;
+using System.Globalization;
+using System.Threading;
 using ClassVar;
 
 using System.Runtime.InteropServices;
@@ -33,13 +35,16 @@ namespace LibraryCL
             if (File.Exists(sFileOut)) bRes = false;
             if (bRes || !bRes)
             {
-                if (!bRes)
-                {
-                    File.Copy(sFileOut, sFileOutSave, true);
-                }
-
+                // Numbers are written with a "." whatever the system culture, as "," separates
+                // the values.
+                CultureInfo ciOld = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
                 try
                 {
+                    if (!bRes)
+                    {
+                        File.Copy(sFileOut, sFileOutSave, true);
+                    }
 
                     // false overwrites the file. Encoding.Default writes in the system ANSI code
                     // page, matching the code page used to read the header template.
@@ -57,6 +62,7 @@ namespace LibraryCL
 
                         I = 4;
                         Sw.Close();
+                        I = 5;
                     }
                 }
                 catch (System.Exception err)
@@ -65,8 +71,12 @@ namespace LibraryCL
                     bRes = false;
 
                 }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = ciOld;
+                }
             }
-            if (I == 4) { bRes = true; };
+            if (I == 5) { bRes = true; };
 
             return bRes;
 

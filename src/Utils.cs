@@ -675,12 +675,15 @@ namespace LibraryCL {
           myProcess.StartInfo.RedirectStandardOutput = true;
           myProcess.EnableRaisingEvents = true;
           myProcess.Start();
+          // The redirected output is read and dropped, so a child that writes much can't block.
+          myProcess.BeginOutputReadLine();
           myProcess.WaitForExit();
           sMsgBack = "Opt = " + myProcess.HasExited;
           do {
             iOpt++;
             sMsgBack = "Opt[" + iOpt + "] = " + myProcess.HasExited;
           } while (!myProcess.HasExited);
+          myProcess.Dispose();
         } catch (System.ComponentModel.Win32Exception err) {
           if (err.NativeErrorCode == ERROR_FILE_NOT_FOUND) {
             sMsgBack = err.Message + ". Check the path.";
@@ -709,7 +712,10 @@ namespace LibraryCL {
           myProcess.StartInfo.RedirectStandardOutput = true;
           myProcess.EnableRaisingEvents = true;
           myProcess.Start();
-          // When not waiting, the message stays "" on success.
+          // The redirected output is read and dropped, so a child that writes much can't block.
+          // When not waiting, the message stays "" on success, and the process is released once
+          // its output ends.
+          myProcess.BeginOutputReadLine();
           if (bWaitForExit) {
             myProcess.WaitForExit();
             sMsgBack = "Opt = " + myProcess.HasExited;
@@ -717,6 +723,7 @@ namespace LibraryCL {
               iOpt++;
               sMsgBack = "Opt[" + iOpt + "] = " + myProcess.HasExited;
             } while (!myProcess.HasExited);
+            myProcess.Dispose();
           }
         } catch (System.ComponentModel.Win32Exception err) {
           if (err.NativeErrorCode == ERROR_FILE_NOT_FOUND) {
@@ -878,21 +885,21 @@ namespace LibraryCL {
         return;
       }
 
-      // Dir_Arc 3 is taken as counter-clockwise here: the sweep runs from Start_ang down to
-      // End_ang. Any other value sweeps upward, wrapping through 0. Example: start 350, end 10,
-      // Dir_Arc 2 gives 360 - 350 + 10 = 20.
+      // Dir_Arc 2 is clockwise: the sweep runs from Start_ang down to End_ang. Any other value
+      // sweeps upward, counter-clockwise, wrapping through 0. Example: start 350, end 10,
+      // Dir_Arc 3 gives 360 - 350 + 10 = 20.
       if (Start_ang > End_ang) {
-        if (Dir_Arc == 3) {
+        if (Dir_Arc == 2) {
           DeltaAng = Start_ang - End_ang;
           return;
         }
         DeltaAng = 360.0f - Start_ang + End_ang;
         return;
       }
-      // Example: start 10, end 350 gives 340 when Dir_Arc is not 3, and 360 - 350 + 10 = 20 when
-      // it is 3.
+      // Example: start 10, end 350 gives 340 when Dir_Arc is not 2, and 360 - 350 + 10 = 20 when
+      // it is 2.
       if (Start_ang < End_ang) {
-        if (Dir_Arc == 3) {
+        if (Dir_Arc == 2) {
           DeltaAng = 360.0f - End_ang + Start_ang;
           return;
         }
@@ -1248,7 +1255,9 @@ namespace LibraryCL {
           bRet = false;
         // Acos is in 0..180. A reversal (cos near -1) gives theta near 180, which clears bRet
         // again, so only a straight continuation returns true. The -180 test can never match.
-        theta = Math.Acos(cos) * 180.0 / Math.PI;
+        // Rounding can put a reversal's cos just below -1, where Acos gives NaN, so it is held
+        // at -1.
+        theta = Math.Acos(Math.Max(-1.0, cos)) * 180.0 / Math.PI;
         if (bRet) {
           if (withinTolerance(theta, 180.0, TOLL7))
             bRet = false;

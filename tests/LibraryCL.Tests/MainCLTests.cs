@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text;
 using Xunit;
 
@@ -36,6 +37,8 @@ namespace LibraryCL.Tests
             Assert.Equal(10, index);
 
             Assert.Equal("Index = 0", Pjo(ref index, "1 142 DEMO")[1]);
+            Assert.Equal(0, index);
+            Assert.Equal(new[] { " BEGIN_FEATURE = ", "Index = -1" }, Pjo(ref index, "12").Take(2));
             index = 7;
             Assert.Equal(new[] { "92 BEGIN_FEATURE = UNCX01 1", "Index = -1", "92 END_FEATURE = UNCX01", "", "" },
                 Pjo(ref index, "1 92 UNCX01 1"));
@@ -76,7 +79,7 @@ namespace LibraryCL.Tests
         }
 
         [Fact]
-        public void GetEncodingType_and_ReadEncodingLine_read_crlf_lines()
+        public void GetEncodingType_and_ReadEncodingLine_read_crlf_and_lf_lines()
         {
             string sMsg = "";
             Encoding eEnc;
@@ -90,6 +93,12 @@ namespace LibraryCL.Tests
             Assert.True(MainCL.ReadEncodingLine(sr, eEnc, ref sLine));
             Assert.Equal("RAPID", sLine);
             Assert.False(MainCL.ReadEncodingLine(sr, eEnc, ref sLine));
+            Assert.Equal("RAPID", sLine);
+
+            sr = new StreamReader(new MemoryStream(eEnc.GetBytes("GOTO / 1\nRAPID\n")), eEnc);
+            Assert.True(MainCL.ReadEncodingLine(sr, eEnc, ref sLine));
+            Assert.Equal("GOTO / 1", sLine);
+            Assert.True(MainCL.ReadEncodingLine(sr, eEnc, ref sLine));
             Assert.Equal("RAPID", sLine);
         }
     }

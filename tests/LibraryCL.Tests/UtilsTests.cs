@@ -113,6 +113,18 @@ namespace LibraryCL.Tests
             Assert.Equal("Opt[1] = True", utils.RunExeProgOld("/bin/sh", "-c \"echo y > " + dir + "/old.txt\""));
             Assert.True(File.Exists(Path.Combine(dir, "old.txt")));
             Assert.Equal("ERROR FILE NOT FOUND\n/no/such/post", utils.RunExeProg(true, "/no/such/post", ""));
+
+            // A child that writes more than a pipe holds still runs to its end, waited for or not.
+            string sRun = null;
+            var run = new System.Threading.Thread(() => sRun = utils.RunExeProgOld("/bin/sh", "-c \"head -c 300000 /dev/zero\""));
+            run.IsBackground = true;
+            run.Start();
+            Assert.True(run.Join(30000));
+            Assert.Equal("Opt[1] = True", sRun);
+            string done = Path.Combine(dir, "done.txt");
+            Assert.Equal("", utils.RunExeProg(false, "/bin/sh", "-c \"head -c 300000 /dev/zero; echo z > " + done + "\""));
+            for (int i = 0; i < 300 && !File.Exists(done); i++) System.Threading.Thread.Sleep(100);
+            Assert.True(File.Exists(done));
         }
 
         static FeatElments[] Points(params double[] xyz)
@@ -129,7 +141,7 @@ namespace LibraryCL.Tests
         {
             float start = 0, end = 0, delta = 0;
             Utils.Calc_Circ_Angles(true, 3, 2, 0, 0, 0, 0, 1, 0, 1, 0, 0, ref start, ref end, ref delta);
-            Assert.Equal(new[] { 0f, 90f, 90f }, new[] { start, end, delta });
+            Assert.Equal(new[] { 0f, 90f, 270f }, new[] { start, end, delta });
 
             Assert.Equal(5.0, Utils.dDist2Pts(0, 0, 0, 3, 4, 0.00001, 0.0001));
             Assert.True(Utils.withinTolerance(1.0, 1.00001, 0.0001));
@@ -157,23 +169,25 @@ namespace LibraryCL.Tests
 
             Assert.True(Utils.Calc3PtsOnLine(false, 1e-6, new[] { 0.0, 1, 2 }, new[] { 0.0, 1, 2 }, new[] { 0.0, 1, 2 }));
             Assert.False(Utils.Calc3PtsOnLine(false, 1e-6, new[] { 0.0, 1, 2 }, new[] { 0.0, 1, 3 }, new[] { 0.0, 1, 1 }));
+            // R turns back between P and Q.
+            Assert.False(Utils.Calc3PtsOnLine(false, 1e-6, new[] { 0.0, 1, 0.5 }, new[] { 0.0, 1, 0.5 }, new[] { 0.0, 1, 0.5 }));
         }
 
         [Fact]
         public void Calc_Circ_Angles_planes_quadrants_and_direction()
         {
             float start = 0, end = 0, delta = 0;
-            // Counter-clockwise (3) from 0 to 90 sweeps the long way.
+            // Counter-clockwise (3) from 0 to 90 sweeps upward, the short way.
             Utils.Calc_Circ_Angles(true, 3, 3, 0, 0, 0, 0, 1, 0, 1, 0, 0, ref start, ref end, ref delta);
-            Assert.Equal(270f, delta);
+            Assert.Equal(90f, delta);
             // bModArc false is the X/Z plane: last (0,0,-1) and end (-1,-1,0) give 270 and 225.
             Utils.Calc_Circ_Angles(false, 3, 2, 0, 0, 0, -1, 5, -1, 0, 5, -1, ref start, ref end, ref delta);
-            Assert.Equal(new[] { 270f, 225f, 315f }, new[] { start, end, delta });
+            Assert.Equal(new[] { 270f, 225f, 45f }, new[] { start, end, delta });
             Utils.Calc_Circ_Angles(false, 3, 3, 0, 0, 0, -1, 5, -1, 0, 5, -1, ref start, ref end, ref delta);
-            Assert.Equal(45f, delta);
+            Assert.Equal(315f, delta);
             // Y/Z plane.
             Utils.Calc_Circ_Angles(true, 1, 2, 0, 0, 0, 9, -1, 0, 9, 0, 1, ref start, ref end, ref delta);
-            Assert.Equal(new[] { 90f, 180f, 90f }, new[] { start, end, delta });
+            Assert.Equal(new[] { 90f, 180f, 270f }, new[] { start, end, delta });
             // The end point equal to the last point is no arc.
             Utils.Calc_Circ_Angles(true, 3, 2, 0, 0, 0, 1, 0, 0, 1, 0, 0, ref start, ref end, ref delta);
             Assert.Equal(0f, delta);
