@@ -713,8 +713,9 @@ namespace LibraryCL {
           myProcess.EnableRaisingEvents = true;
           myProcess.Start();
           // The redirected output is read and dropped, so a child that writes much can't block.
-          // When not waiting, the message stays "" on success, and the process is released once
-          // its output ends.
+          // When not waiting, the message stays "" on success, and the process is not disposed,
+          // as that would close the pipe the child still writes to: it is collected once its
+          // output ends.
           myProcess.BeginOutputReadLine();
           if (bWaitForExit) {
             myProcess.WaitForExit();
